@@ -129,6 +129,7 @@ public class Control : MonoBehaviour
         LeftBoard.transform.position = new Vector2(LeftBoard.transform.position.x, cm.transform.position.y);
         BackR.transform.position = new Vector2(BackR.transform.position.x, cm.transform.position.y);
         BackL.transform.position = new Vector2(BackL.transform.position.x, cm.transform.position.y);
+        ControlTime();
     }
 
     public void ToRight()

@@ -83,7 +83,9 @@ public class Levels : MonoBehaviour
 
     public void OnSettings()
     {
-
+        Saving save = cnvs.GetComponent<Saving>();
+        save.IsSounds = !save.IsSounds;
+        save.WriteSettings("IsSounds", save.IsSounds);
     }
 
     public void OnFail()

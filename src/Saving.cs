@@ -216,6 +216,13 @@ public class Saving : MonoBehaviour
         spisok.Save(filepath);
     }    
 
+    public void WriteSettings(string Name, bool Val)
+    {
+        XDocument spisok = XDocument.Load(filepath);
+        spisok.Element("Game").Element("Settings").Element(Name).Value = Val.ToString();
+        spisok.Save(filepath);
+    }
+
     #endregion
 
     #region Levels
