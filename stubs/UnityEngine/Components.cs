@@ -3,7 +3,7 @@
 // and contacts are reported by the host (Engine.Contact).
 namespace UnityEngine
 {
-    public class Camera : Behaviour
+    public class Camera : Component
     {
         public float orthographicSize = 5;
         public float aspect = 1;
@@ -28,10 +28,8 @@ namespace UnityEngine
     {
         RigidbodyType2D type;
 
-        public Vector2 velocity;
-        public float angularVelocity;
-        public float mass = 1;
-        public float gravityScale = 1;
+        Vector2 velocity;
+        float angularVelocity;
 
         // A static body stops: switching to Static and back clears its motion.
         public RigidbodyType2D bodyType
@@ -49,19 +47,19 @@ namespace UnityEngine
         }
 
         // A force or torque acts for one physics step of 0.02 s.
-        public void AddForce(Vector2 force) => velocity = velocity + force * (0.02f / mass);
+        public void AddForce(Vector2 force) => velocity = velocity + force * 0.02f;
 
-        public void AddTorque(float torque) => angularVelocity += torque * 0.02f / mass;
+        public void AddTorque(float torque) => angularVelocity += torque * 0.02f;
 
         internal void Step(float deltaTime)
         {
-            velocity.y -= 9.81f * gravityScale * deltaTime;
+            velocity.y -= 9.81f * deltaTime;
             transform.position = transform.position + (Vector3)(velocity * deltaTime);
             transform.Rotate(0, 0, angularVelocity * deltaTime);
         }
     }
 
-    public class Collider2D : Behaviour
+    public class Collider2D : Component
     {
         public bool isTrigger;
 
@@ -95,7 +93,7 @@ namespace UnityEngine
         public Sprite sprite;
     }
 
-    public class AudioSource : Behaviour
+    public class AudioSource : Component
     {
         // How often Play was called: there is no sound output.
         public int timesPlayed;

@@ -8,12 +8,7 @@ namespace UnityEngine
     {
         public string name { get; set; }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            GameObject copy = Copy((GameObject)(Object)original, null);
-            copy.name = original.name + "(Clone)";
-            return (T)(Object)copy;
-        }
+        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, (Transform)null);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
@@ -142,11 +137,7 @@ namespace UnityEngine
         }
     }
 
-    public class Behaviour : Component
-    {
-    }
-
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
         internal bool awoken, started;
 
