@@ -108,8 +108,8 @@ public class Control : MonoBehaviour
         BackR.transform.position = new Vector3(upperRight.x, 0, 0);
         BackR.transform.localScale = new Vector3((upperRight.x - RightBoard.transform.position.x) * 2f, (upperRight.y + 1) * 2, 0);
         Save = Canvas.GetComponent<Saving>();
-        // This resets the selected level to 0 at start-up; nextLvlid just receives that same 0.
-        int nextLvlid = Canvas.GetComponent<Levels>().Level = 0;
+        // This resets the selected level to 0 at start-up.
+        Canvas.GetComponent<Levels>().Level = 0;
         // The polygon collider is removed and re-added so that its outline is rebuilt from the
         // newly assigned skin sprite; adding it before the sprite swap would keep the old shape.
         Destroy(gameObject.GetComponent<PolygonCollider2D>());

@@ -57,7 +57,6 @@ public class Levels : MonoBehaviour
             Slot.transform.parent = cnvs.transform;
             Destroy(Slot);
         }
-        Saving save = cnvs.GetComponent<Saving>();
         // One shop slot is made per sprite in the "Test" sheet, in sheet order, so slot index i
         // matches skin index i and the "Buyed" key i + 1.
         for (int i = 1; i <= Resources.LoadAll<Sprite>("Test").Length; i++)

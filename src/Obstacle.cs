@@ -43,7 +43,7 @@ public class Obstacle : MonoBehaviour {
             GameObject OldObject = OldObjects.GetChild(OldObjects.childCount - 1).gameObject;
             // The diamond sits at the bottom edge of that newest obstacle's collider, at an
             // integer x from -17 to 16.
-            GameObject Coin = Instantiate(Resources.Load<GameObject>("Diam"), new Vector2(Random.Range(-17, 17), OldObject.GetComponent<Collider2D>().bounds.min.y), Quaternion.identity) as GameObject;
+            GameObject Coin = Instantiate(Resources.Load<GameObject>("Diam"), new Vector2(Random.Range(-17, 17), OldObject.GetComponent<Collider2D>().bounds.min.y), Quaternion.identity);
             Coin.transform.SetParent(OldCoins);
         }
     }
@@ -224,7 +224,6 @@ public class Obstacle : MonoBehaviour {
     public int RandomObstacle()
     {
         // The result is 0..8, matching Obst0 through Obst8 and the prefabs named 0 to 8.
-        int o = Random.Range(0, 9);
-        return o;
+        return Random.Range(0, 9);
     }
 }

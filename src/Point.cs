@@ -19,7 +19,7 @@ public class Point : MonoBehaviour {
         TypeList[7] = "Ocr";
         PolygonCollider2D coll = gameObject.AddComponent<PolygonCollider2D>();
         coll.isTrigger = true;
-        player = GameObject.FindGameObjectWithTag("Player").gameObject;
+        player = GameObject.FindGameObjectWithTag("Player");
         // The shape comes from the sprite name, so sprite names must match the strings in
         // TypeList.
         Type = gameObject.GetComponent<SpriteRenderer>().sprite.name;
@@ -60,12 +60,9 @@ public class Point : MonoBehaviour {
     }
     public void AddRandomType()
     {
-        string var = "0";
-        
         // This version may pick any of the eight shapes, the player's current one included.
         int i = Random.Range(0,8);
         Debug.Log(TypeList[i]);
-        var = TypeList[i];
-        player.GetComponent<Control>().SetType(var);
+        player.GetComponent<Control>().SetType(TypeList[i]);
     }
 }

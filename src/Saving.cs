@@ -19,7 +19,7 @@ public class Saving : MonoBehaviour
     /// <summary>
     /// Awake replaces this with a path under persistentDataPath before any read or write.
     /// </summary>
-    private string filepath = "" + "data.xml";
+    private string filepath = "data.xml";
 
 
     public int Deaths;
@@ -72,10 +72,7 @@ public class Saving : MonoBehaviour
         // Writes an empty "Game" root first, then reloads it with XDocument to build the rest and
         // saves once at the end.
         XmlDocument xmlDocument = new XmlDocument();
-        XmlNode rootNode = null;
-
-
-        rootNode = xmlDocument.CreateElement("Game");
+        XmlNode rootNode = xmlDocument.CreateElement("Game");
         xmlDocument.AppendChild(rootNode);
         xmlDocument.Save(filepath);
 
