@@ -193,7 +193,7 @@ public class Control : MonoBehaviour
         // moved back to the origin.
         SavingOnDie();
         gameObject.transform.position = new Vector3(0, 0, 0);
-        gameObject.transform.rotation = Quaternion.Euler(0, 0, 0);
+        gameObject.transform.rotation = Quaternion.identity;
         cm.transform.position = new Vector3(0, 25, -15);
         GameFineshed();
 
@@ -204,7 +204,7 @@ public class Control : MonoBehaviour
     {
         SavingOnWin(remuniration);
         gameObject.transform.position = new Vector3(0, 0, 0);
-        gameObject.transform.rotation = Quaternion.Euler(0, 0, 0);
+        gameObject.transform.rotation = Quaternion.identity;
         cm.transform.position = new Vector3(0, 25, -15);
         GameFineshed();
         FailMenu(true);

@@ -61,7 +61,7 @@ public class Point : MonoBehaviour {
     public void AddRandomType()
     {
         // This version may pick any of the eight shapes, the player's current one included.
-        int i = Random.Range(0,8);
+        int i = Random.Range(0, TypeList.Length);
         Debug.Log(TypeList[i]);
         player.GetComponent<Control>().SetType(TypeList[i]);
     }
