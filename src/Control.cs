@@ -259,16 +259,16 @@ public class Control : MonoBehaviour
 
     public void ClearLevel()
     {
-        GameObject Levels = GameObject.Find("Old");
-        GameObject c = GameObject.Find("OldCoins");
+        GameObject OldObjects = GameObject.Find("Old");
+        GameObject OldCoins = GameObject.Find("OldCoins");
         // Children are destroyed in reverse so that each index stays valid while the loop runs.
-        for (int i = c.transform.childCount - 1; i >= 0; i--)
+        for (int i = OldCoins.transform.childCount - 1; i >= 0; i--)
         {
-            Destroy(c.transform.GetChild(i).gameObject);
+            Destroy(OldCoins.transform.GetChild(i).gameObject);
         }
-        for (int i = Levels.transform.childCount - 1; i >= 0; i--)
+        for (int i = OldObjects.transform.childCount - 1; i >= 0; i--)
         {
-            Destroy(Levels.transform.GetChild(i).gameObject);
+            Destroy(OldObjects.transform.GetChild(i).gameObject);
         }
         Destroy(GameObject.FindGameObjectWithTag("Level"));
     }

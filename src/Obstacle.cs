@@ -49,17 +49,17 @@ public class Obstacle : MonoBehaviour {
     }
     public void Obst0()
     {
-        int xx = Random.Range(-17, 17);
+        int RandomX = Random.Range(-17, 17);
         // The prefab path uses Number, so CreateObstacle must set it before the broadcast reaches
         // this method.
         GameObject Object = Instantiate(Resources.Load<GameObject>("Obstacles/" + Number));
-        Collider2D bb = Object.GetComponent<Collider2D>();
-        Collider2D ff = gameObject.GetComponent<Collider2D>();
+        Collider2D NewCollider = Object.GetComponent<Collider2D>();
+        Collider2D OwnCollider = gameObject.GetComponent<Collider2D>();
 
         // Adding the absolute bottom offset of the new collider to this collider's top stacks the
         // two without overlap. For example, a top at 20 and a new bottom 5 below its pivot put the
         // pivot at 25.
-        Object.transform.position = new Vector3(xx, ff.bounds.max.y + Mathf.Abs(bb.bounds.min.y), 10);
+        Object.transform.position = new Vector3(RandomX, OwnCollider.bounds.max.y + Mathf.Abs(NewCollider.bounds.min.y), 10);
         Object.transform.SetParent(OldObjects);
 
         // Rand
@@ -70,12 +70,12 @@ public class Obstacle : MonoBehaviour {
     }
     public void Obst1()
     {
-        int xx = Random.Range(-17, 17);
+        int RandomX = Random.Range(-17, 17);
         GameObject Object = Instantiate(Resources.Load<GameObject>("Obstacles/" + Number));
-        Collider2D bb = Object.GetComponent<Collider2D>();
-        Collider2D ff = gameObject.GetComponent<Collider2D>();
+        Collider2D NewCollider = Object.GetComponent<Collider2D>();
+        Collider2D OwnCollider = gameObject.GetComponent<Collider2D>();
 
-        Object.transform.position = new Vector3(xx, ff.bounds.max.y + Mathf.Abs(bb.bounds.min.y), 10);
+        Object.transform.position = new Vector3(RandomX, OwnCollider.bounds.max.y + Mathf.Abs(NewCollider.bounds.min.y), 10);
         Object.transform.SetParent(OldObjects);
 
         // Rand
@@ -85,13 +85,13 @@ public class Obstacle : MonoBehaviour {
     }
     public void Obst2()
     {
-        int xx = Random.Range(-17, 17);
+        int RandomX = Random.Range(-17, 17);
         GameObject Object = Instantiate(Resources.Load<GameObject>("Obstacles/" + Number));
-        Collider2D bb = Object.GetComponent<Collider2D>();
-        Collider2D ff = gameObject.GetComponent<Collider2D>();
+        Collider2D NewCollider = Object.GetComponent<Collider2D>();
+        Collider2D OwnCollider = gameObject.GetComponent<Collider2D>();
 
         // This one is parented only after the tilt is set.
-        Object.transform.position = new Vector3(xx, ff.bounds.max.y + Mathf.Abs(bb.bounds.min.y), 10);
+        Object.transform.position = new Vector3(RandomX, OwnCollider.bounds.max.y + Mathf.Abs(NewCollider.bounds.min.y), 10);
 
         // Rand
 
@@ -102,11 +102,11 @@ public class Obstacle : MonoBehaviour {
     {
         
         GameObject Object = Instantiate(Resources.Load<GameObject>("Obstacles/" + Number));
-        Collider2D bb = Object.GetComponent<Collider2D>();
-        Collider2D ff = gameObject.GetComponent<Collider2D>();
+        Collider2D NewCollider = Object.GetComponent<Collider2D>();
+        Collider2D OwnCollider = gameObject.GetComponent<Collider2D>();
 
         // Obstacles with moving parts are centered at x 0 instead of a random x.
-        Object.transform.position = new Vector3(0, ff.bounds.max.y + Mathf.Abs(bb.bounds.min.y), 10);
+        Object.transform.position = new Vector3(0, OwnCollider.bounds.max.y + Mathf.Abs(NewCollider.bounds.min.y), 10);
 
         // Rand
 
@@ -129,10 +129,10 @@ public class Obstacle : MonoBehaviour {
     {
 
         GameObject Object = Instantiate(Resources.Load<GameObject>("Obstacles/" + Number));
-        Collider2D bb = Object.GetComponent<Collider2D>();
-        Collider2D ff = gameObject.GetComponent<Collider2D>();
+        Collider2D NewCollider = Object.GetComponent<Collider2D>();
+        Collider2D OwnCollider = gameObject.GetComponent<Collider2D>();
 
-        Object.transform.position = new Vector3(0, ff.bounds.max.y + Mathf.Abs(bb.bounds.min.y), 10);
+        Object.transform.position = new Vector3(0, OwnCollider.bounds.max.y + Mathf.Abs(NewCollider.bounds.min.y), 10);
         Object.transform.SetParent(OldObjects);
 
         // Rand
@@ -152,20 +152,20 @@ public class Obstacle : MonoBehaviour {
     {
 
         GameObject Object = Instantiate(Resources.Load<GameObject>("Obstacles/" + Number));
-        Collider2D bb = Object.GetComponent<Collider2D>();
-        Collider2D ff = gameObject.GetComponent<Collider2D>();
+        Collider2D NewCollider = Object.GetComponent<Collider2D>();
+        Collider2D OwnCollider = gameObject.GetComponent<Collider2D>();
 
-        Object.transform.position = new Vector3(0, ff.bounds.max.y + Mathf.Abs(bb.bounds.min.y), 10);
+        Object.transform.position = new Vector3(0, OwnCollider.bounds.max.y + Mathf.Abs(NewCollider.bounds.min.y), 10);
         Object.transform.SetParent(OldObjects);
     }
     public void Obst6()
     {
 
         GameObject Object = Instantiate(Resources.Load<GameObject>("Obstacles/" + Number));
-        Collider2D bb = Object.GetComponent<Collider2D>();
-        Collider2D ff = gameObject.GetComponent<Collider2D>();
+        Collider2D NewCollider = Object.GetComponent<Collider2D>();
+        Collider2D OwnCollider = gameObject.GetComponent<Collider2D>();
 
-        Object.transform.position = new Vector3(0, ff.bounds.max.y + Mathf.Abs(bb.bounds.min.y), 10);
+        Object.transform.position = new Vector3(0, OwnCollider.bounds.max.y + Mathf.Abs(NewCollider.bounds.min.y), 10);
 
         // Rand
 
@@ -194,10 +194,10 @@ public class Obstacle : MonoBehaviour {
     {
 
         GameObject Object = Instantiate(Resources.Load<GameObject>("Obstacles/" + Number));
-        Collider2D bb = Object.GetComponent<Collider2D>();
-        Collider2D ff = gameObject.GetComponent<Collider2D>();
+        Collider2D NewCollider = Object.GetComponent<Collider2D>();
+        Collider2D OwnCollider = gameObject.GetComponent<Collider2D>();
 
-        Object.transform.position = new Vector3(0, ff.bounds.max.y + Mathf.Abs(bb.bounds.min.y), 10);
+        Object.transform.position = new Vector3(0, OwnCollider.bounds.max.y + Mathf.Abs(NewCollider.bounds.min.y), 10);
         // These parts only start sliding after their own trigger is entered.
         Object.transform.GetChild(0).GetChild(0).GetComponent<ObstController>().Shod(true);
         Object.transform.GetChild(0).GetChild(1).GetComponent<ObstController>().Shod(true);
@@ -208,10 +208,10 @@ public class Obstacle : MonoBehaviour {
     {
 
         GameObject Object = Instantiate(Resources.Load<GameObject>("Obstacles/" + Number));
-        Collider2D bb = Object.GetComponent<Collider2D>();
-        Collider2D ff = gameObject.GetComponent<Collider2D>();
+        Collider2D NewCollider = Object.GetComponent<Collider2D>();
+        Collider2D OwnCollider = gameObject.GetComponent<Collider2D>();
 
-        Object.transform.position = new Vector3(0, ff.bounds.max.y + Mathf.Abs(bb.bounds.min.y), 10);
+        Object.transform.position = new Vector3(0, OwnCollider.bounds.max.y + Mathf.Abs(NewCollider.bounds.min.y), 10);
         Object.transform.GetChild(0).GetChild(0).GetComponent<ObstController>().Shod(true);
         // The inverse slide moves toward the part's own 'to' value at a faster rate instead of
         // toward x 0.
