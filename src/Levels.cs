@@ -61,13 +61,13 @@ public class Levels : MonoBehaviour
         // matches skin index i and the "Buyed" key i + 1.
         for (int i = 1; i <= Resources.LoadAll<Sprite>("Test").Length; i++)
         {
-            GameObject Inch = Instantiate(Resources.Load<GameObject>("Slot"), ShopList.transform.GetChild(0).GetChild(0).GetChild(0));
-            Inch.transform.GetChild(0).GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Test")[i - 1];
-            Inch.GetComponent<Button>().onClick.AddListener(() => gameObject.GetComponent<Levels>().Buy(Inch));
-            float Size = Inch.transform.parent.GetComponent<GridLayoutGroup>().cellSize.y;
+            GameObject Entry = Instantiate(Resources.Load<GameObject>("Slot"), ShopList.transform.GetChild(0).GetChild(0).GetChild(0));
+            Entry.transform.GetChild(0).GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Test")[i - 1];
+            Entry.GetComponent<Button>().onClick.AddListener(() => gameObject.GetComponent<Levels>().Buy(Entry));
+            float Size = Entry.transform.parent.GetComponent<GridLayoutGroup>().cellSize.y;
             // The icon keeps the sprite's aspect ratio at 80% of the cell height: a 50×100 sprite
             // in a 200-high cell becomes 80×160.
-            Inch.transform.GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(Resources.LoadAll<Sprite>("Test")[i - 1].rect.width / (Resources.LoadAll<Sprite>("Test")[i - 1].rect.height / Size) * 0.8f, Size * 0.8f);
+            Entry.transform.GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(Resources.LoadAll<Sprite>("Test")[i - 1].rect.width / (Resources.LoadAll<Sprite>("Test")[i - 1].rect.height / Size) * 0.8f, Size * 0.8f);
         }
     }
 
@@ -133,31 +133,31 @@ public class Levels : MonoBehaviour
             // Level 1 of box 1 is always playable; any other level needs its "Activated" flag.
             if ((Box == 1 && i == 1) || save.ReadDataLevels("Activated", Box, i) == 1)
             {
-                GameObject Inch = Instantiate(Resources.Load<GameObject>("Level"));
-                Inch.transform.SetParent(Leveles.transform.GetChild(0).GetChild(0).GetChild(0));
+                GameObject Entry = Instantiate(Resources.Load<GameObject>("Level"));
+                Entry.transform.SetParent(Leveles.transform.GetChild(0).GetChild(0).GetChild(0));
                 // The label is the level's position in the list, so levels must be added in order
                 // for it to match i.
-                Inch.transform.GetChild(2).GetComponent<Text>().text = (Inch.transform.GetSiblingIndex() + 1).ToString();
-                Inch.transform.GetChild(1).gameObject.SetActive(false);
-                Inch.GetComponent<Button>().onClick.AddListener(() => gameObject.GetComponent<Levels>().OnLevel(Inch));
-                Inch.transform.GetChild(0).localScale = new Vector3(1, gameObject.GetComponent<Saving>().ReadDataLevels("ProgressInProc", Box, i) / 100f, 1);
+                Entry.transform.GetChild(2).GetComponent<Text>().text = (Entry.transform.GetSiblingIndex() + 1).ToString();
+                Entry.transform.GetChild(1).gameObject.SetActive(false);
+                Entry.GetComponent<Button>().onClick.AddListener(() => gameObject.GetComponent<Levels>().OnLevel(Entry));
+                Entry.transform.GetChild(0).localScale = new Vector3(1, gameObject.GetComponent<Saving>().ReadDataLevels("ProgressInProc", Box, i) / 100f, 1);
                 if (save.ReadDataLevels("Complited", Box, i) == 1 || save.ReadDataLevels("Remuniration", Box, i) == 0)
-                    Inch.transform.GetChild(3).gameObject.SetActive(false);
+                    Entry.transform.GetChild(3).gameObject.SetActive(false);
                 else
-                    Inch.transform.GetChild(3).GetChild(0).gameObject.GetComponent<Text>().text = "+" + save.ReadDataLevels("Remuniration", Box, i).ToString();
+                    Entry.transform.GetChild(3).GetChild(0).gameObject.GetComponent<Text>().text = "+" + save.ReadDataLevels("Remuniration", Box, i).ToString();
             }
             else
             {
-                GameObject Inch = Instantiate(Resources.Load<GameObject>("Level"));
-                Inch.transform.SetParent(Leveles.transform.GetChild(0).GetChild(0).GetChild(0));
-                Inch.transform.GetChild(2).GetComponent<Text>().text = (Inch.transform.GetSiblingIndex() + 1).ToString();
+                GameObject Entry = Instantiate(Resources.Load<GameObject>("Level"));
+                Entry.transform.SetParent(Leveles.transform.GetChild(0).GetChild(0).GetChild(0));
+                Entry.transform.GetChild(2).GetComponent<Text>().text = (Entry.transform.GetSiblingIndex() + 1).ToString();
                 // Locked levels get an empty click handler, so pressing them does nothing.
-                Inch.GetComponent<Button>().onClick.AddListener(() => { });
-                Inch.transform.GetChild(0).localScale = new Vector3(1, gameObject.GetComponent<Saving>().ReadDataLevels("ProgressInProc", Box, i) / 100f, 1);
+                Entry.GetComponent<Button>().onClick.AddListener(() => { });
+                Entry.transform.GetChild(0).localScale = new Vector3(1, gameObject.GetComponent<Saving>().ReadDataLevels("ProgressInProc", Box, i) / 100f, 1);
                 if (save.ReadDataLevels("Remuniration", Box, i) == 0)
-                    Inch.transform.GetChild(3).gameObject.SetActive(false);
+                    Entry.transform.GetChild(3).gameObject.SetActive(false);
                 else
-                    Inch.transform.GetChild(3).GetChild(0).gameObject.GetComponent<Text>().text = "+" + save.ReadDataLevels("Remuniration", Box, i).ToString();
+                    Entry.transform.GetChild(3).GetChild(0).gameObject.GetComponent<Text>().text = "+" + save.ReadDataLevels("Remuniration", Box, i).ToString();
             }
         }
     }
@@ -192,7 +192,7 @@ public class Levels : MonoBehaviour
         for (int i = 1; i <= count; i++)
         {
 
-            GameObject Inch = Stages.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(i - 1).gameObject;
+            GameObject Entry = Stages.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(i - 1).gameObject;
             for (int j = 1; j <= save.GetLevelCount(i); j++)
             {
                 sum += save.ReadDataLevels("ProgressInProc", i, j);
@@ -201,7 +201,7 @@ public class Levels : MonoBehaviour
             // A box's bar shows the average completion of its levels, using integer division:
             // levels at 100, 50 and 0 give 50%. Boxes with no levels keep their old bar.
             if (k != 0)
-                Inch.transform.GetChild(0).localScale = new Vector3(sum / k / 100f, 1, 1);
+                Entry.transform.GetChild(0).localScale = new Vector3(sum / k / 100f, 1, 1);
             k = 0;
             sum = 0;
         }
