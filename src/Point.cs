@@ -43,20 +43,20 @@ public class Point : MonoBehaviour {
     }
     public string AddRandomType(string TypePlayer)
     {
-        string var = "0";
+        string NewType = "0";
         // Only hollow shapes 0..3 are drawn, and the loop repeats until one differs from the
         // player's shape.
-        while(var == "0")
+        while(NewType == "0")
         {
             int i = Random.Range(0,4);
             if (TypePlayer != TypeList[i])
             {
-                var = TypeList[i];
+                NewType = TypeList[i];
                 
             }
 
         }
-        return var;
+        return NewType;
     }
     public void AddRandomType()
     {

@@ -9,14 +9,14 @@ public class Stage : MonoBehaviour {
 		
 	}
 
-    public void AddStage(GameObject father)
+    public void AddStage(GameObject stage)
     {
         // This relative path resolves against the working directory and is a separate file from
         // Saving's Dat.xml.
         string filepath = "data.xml";
         // The sibling index is 0-based: index 2 adds Stage3. Repeated calls append duplicate
         // elements.
-        int id = father.transform.GetSiblingIndex();
+        int id = stage.transform.GetSiblingIndex();
 
         XmlDocument xmlDocument = new XmlDocument();
         XmlNode rootNode = null;
